@@ -268,13 +268,11 @@ namespace UnityEngine
             }
             foreach (var script in Live<MonoBehaviour>().Where(s => s.started && !s.destroyed))
                 Call(script, "Update");
-            objects.RemoveAll(o => o.destroyed);
-            if (pendingScene == null) return;
             var scene = pendingScene;
             pendingScene = null;
-            objects.Where(o => !o.kept).ToList().ForEach(Object.Destroy);
+            if (scene != null) objects.Where(o => !o.kept).ToList().ForEach(Object.Destroy);
             objects.RemoveAll(o => o.destroyed);
-            scenes[scene]();
+            if (scene != null) scenes[scene]();
         }
     }
 }
