@@ -117,8 +117,8 @@ public class demo : MonoBehaviour {
             amount = 1f;
         }
         if (timer >= state8&& state == 8) {
-            // Renderer.material instantiates a copy, so later writes to heartStormMaterial below
-            // do not reach this renderer.
+            // Assigning Renderer.material shows heartStormMaterial itself, so the fades of states 9
+            // and 10 below reach this renderer.
             transform.GetComponent<Renderer> ().material = heartStormMaterial;
             amount = 0;
 
